@@ -6,8 +6,8 @@ using Agilent.CalTest.Common.Services;
 using Agilent.CalTest.M9430xCalibration.Measurements;
 using Agilent.CalTest.ModuleCommon;
 using Agilent.CalTest.Modules.M9430xCalibration;
+using Agilent.CalTest.Modules.M9430xCalibration.Example;
 using Agilent.Etms.Drivers.Interfaces;
-using Agilent.TMDeveloper.ComponentModel;
 using Agilent.TMDeveloper.ComponentModel.Services.Runtime;
 using Xunit;
 
@@ -77,23 +77,6 @@ namespace Agilent.CalTest.Modules.M9430xCalibration.Tests
             Assert.Equal("", shortReply.FWRevision);
         }
 
-        private static void PublishTestPoint(ResultsManager results, string channel, string compensation, double value, bool withLimit)
-        {
-            ResultField point = new ResultField("TestPoint", "Point", null, "", Parametric.No);
-            point.ChildFields.Add(new ResultField("Condition", "LF Channel", channel, "", Parametric.No));
-            point.ChildFields.Add(new ResultField("Condition", "Need AdpterLoss Comp", compensation, "", Parametric.No));
-            point.ChildFields.Add(new ResultField("Value", "Power", value, "dBm", Parametric.Yes));
-            results.Start("Point", point);
-            if (withLimit)
-            {
-                ResultField limit = new ResultField("Limit", "Limit", null, "", Parametric.No);
-                limit.ChildFields.Add(new ResultField("LimitValue", "UpperLimit", 10.0, "dBm", Parametric.No));
-                limit.ChildFields.Add(new ResultField("LimitValue", "LowerLimit", 0.0, "dBm", Parametric.No));
-                results.Publish("Point/Limit", limit);
-            }
-            results.Publish("Point", point);
-        }
-
         [Fact]
         public void RecordsEachTestPointAgainstItsLimits()
         {
@@ -101,9 +84,9 @@ namespace Agilent.CalTest.Modules.M9430xCalibration.Tests
             ResultsManager results = new ResultsManager();
             module.AttachResults(results);
 
-            PublishTestPoint(results, "A", "Yes", 5.0, true);
-            PublishTestPoint(results, "A", "Yes", 15.0, true);
-            PublishTestPoint(results, "B", "No", 99.0, false);
+            Program.PublishTestPoint(results, "A", "Yes", 5.0, true);
+            Program.PublishTestPoint(results, "A", "Yes", 15.0, true);
+            Program.PublishTestPoint(results, "B", "No", 99.0, false);
 
             Assert.Equal(3, mStatus.Updates.Count);
             StatusUpdate inside = mStatus.Updates[0];
