@@ -17,7 +17,7 @@ namespace Agilent.CalTest.Modules.M9430xCalibration
     public class M9430xCalibrationModule : TmrCalTestModule
     {
         #region Constructor
-                public M9430xCalibrationModule()
+        public M9430xCalibrationModule()
         {
         }
         #endregion Constructor
@@ -33,7 +33,7 @@ namespace Agilent.CalTest.Modules.M9430xCalibration
         /// Built on first read because GetService needs the module to be sited before the status
         /// service can be fetched.
         /// </summary>
-        protected override System.Collections.Generic.List<TmrResultsAdapter> ResultsAdapters
+        protected override List<TmrResultsAdapter> ResultsAdapters
         {
             get
             {
@@ -134,7 +134,7 @@ namespace Agilent.CalTest.Modules.M9430xCalibration
             return base.GetOperationGroupName(operationID);
         }
 
-        protected override bool FilterOperations(Agilent.CalTest.ModuleCommon.CalTestAlgorithmAttribute info, System.Type t)
+        protected override bool FilterOperations(CalTestAlgorithmAttribute info, Type t)
         {
             return base.FilterOperations(info, t);
         }
@@ -203,16 +203,17 @@ namespace Agilent.CalTest.Modules.M9430xCalibration
             if (mSubModuleService != null)
                 mSubModuleService.Dispose();
         }
+        #endregion IDisposable Members
 
         DateTime mStartTime;
 
         /// <summary>
         /// Stores the start time so WriteLogfileFooter can work out the elapsed time.
         /// </summary>
-        public override void WriteLogfileHeader(Agilent.CalTest.Common.BaseTypes.TmrMeasurementModule measurement)
+        public override void WriteLogfileHeader(TmrMeasurementModule measurement)
         {
             mStartTime = DateTime.Now;
-            string logString = "";
+            string logString;
 
             LoggingUtils.WriteTextBasedOnVerbosity(LogVerbosityEnum.MAXLOGGING, string.Format("\n{0,-20}{1} {2}",
                 "Start Timestamp: ",
@@ -268,13 +269,10 @@ namespace Agilent.CalTest.Modules.M9430xCalibration
         /// Elapsed time is measured from the start time of the last header written, so a header
         /// must come first.
         /// </summary>
-        public override void WriteLogfileFooter(Agilent.CalTest.Common.BaseTypes.TmrMeasurementModule measurement, Agilent.CalTest.ModuleCommon.CalTestStatusEnum outcome)
+        public override void WriteLogfileFooter(TmrMeasurementModule measurement, CalTestStatusEnum outcome)
         {
             string logString;
-            string currentStatus = measurement.OperationName;
-
             DateTime stopTime = DateTime.Now;
-            stopTime = DateTime.Now;
             TimeSpan duration = stopTime - mStartTime;
 
             LoggingUtils.WriteTextBasedOnVerbosity(LogVerbosityEnum.MAXLOGGING, string.Format("\n{0,-20}{1} {2}",
@@ -286,9 +284,7 @@ namespace Agilent.CalTest.Modules.M9430xCalibration
                 duration.ToString()));
             logString = string.Format("{0,-20}", "Cal/Test Status: ");
             // Status is written in upper case, for example PASS or FAIL.
-            LoggingUtils.WriteTextBasedOnVerbosity(LogVerbosityEnum.MAXLOGGING, (logString + outcome.ToString().ToUpper()));
+            LoggingUtils.WriteTextBasedOnVerbosity(LogVerbosityEnum.MAXLOGGING, logString + outcome.ToString().ToUpper());
         }
-
-        #endregion IDisposable Members
     }
 }
