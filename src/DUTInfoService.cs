@@ -26,26 +26,26 @@ namespace Agilent.CalTest.Modules.M9430xCalibration
         {
             // Gets the DUT device by the name "DUT"; if none is set up all fields stay empty.
             IEquipmentService equipmentService = (IEquipmentService)loadedModule.GetService(typeof(IEquipmentService));
-            mDirectIO = (IDirectIO)equipmentService.GetDevice("DUT", typeof(Agilent.Etms.Drivers.Interfaces.IDirectIO));
+            mDirectIO = (IDirectIO)equipmentService.GetDevice("DUT", typeof(IDirectIO));
             if (mDirectIO != null)
             {
-                string tmpStr = "";
+                string reply = "";
                 // The *IDN? reply is split on commas as manufacturer, model, serial number and
                 // firmware.
                 mDirectIO.WriteDevice("*IDN?");
-                mDirectIO.ReadDevice(ref tmpStr);
-                string[] strings = tmpStr.Split(",".ToCharArray());
+                mDirectIO.ReadDevice(ref reply);
+                string[] idnFields = reply.Split(",".ToCharArray());
                 // A short reply leaves the missing fields empty rather than failing construction.
-                try {mModelNumber =strings[1].Trim();} catch{mModelNumber ="";}
-                try {mFwRevision = strings[3].Trim();} catch{mFwRevision = "";}
-                try { mSerialNumber = strings[2].Trim(); } catch { mSerialNumber = ""; }
+                try { mModelNumber = idnFields[1].Trim(); } catch { mModelNumber = ""; }
+                try { mFwRevision = idnFields[3].Trim(); } catch { mFwRevision = ""; }
+                try { mSerialNumber = idnFields[2].Trim(); } catch { mSerialNumber = ""; }
 
-                tmpStr = "";
+                reply = "";
                 // Options are stored in upper case so OptionPresent can match without regard to
                 // case.
                 mDirectIO.WriteDevice("DIAG:INFO:OPT?");
-                mDirectIO.ReadDevice(ref tmpStr);
-                mOptions = tmpStr.ToUpper();
+                mDirectIO.ReadDevice(ref reply);
+                mOptions = reply.ToUpper();
             }
         }
         #endregion
